@@ -117,6 +117,10 @@ public static class Program
         {
             Menu();
         }
+        if (Levels.Contains(scene))
+        {
+            Level(scene);
+        }
     }
 
     static void Menu()
@@ -142,6 +146,79 @@ public static class Program
         AddButton(exit, "Yes", ui.QuitGame);
         AddButton(exit, "No", () => ui.OnBackPressed("ExitPanel"));
         new GameObject("SoundManager").AddComponent<SoundManager>();
+    }
+
+    static void Level(string scene)
+    {
+        PlayMode play = new GameObject("PlayMode").AddComponent<PlayMode>();
+        play.time = 60;
+        GameObject panel = play.PlayModePanel = Child("PlayModePanel", play.gameObject);
+        play.TimeText = Child("TimeText", panel).AddComponent<Text>();
+        play.TimeText.text = "60";
+        AddButton(panel, "Pause", play.Pause);
+        play.PausePanel = Child("PausePanel", play.gameObject, false);
+        AddButton(play.PausePanel, "Resume", play.Resume);
+        play.GameOverPanel = Child("GameOverPanel", play.gameObject, false);
+        GameObject complete = Child("LevelCompletePanel", play.gameObject, false);
+        string next = Levels[(Array.IndexOf(Levels, scene) + 1) % Levels.Length];
+        foreach ((GameObject parent, string button, string target) in new[] { (play.PausePanel, "Restart", scene), (play.PausePanel, "Menu", "MainMenu"), (play.GameOverPanel, "Restart", scene), (play.GameOverPanel, "Menu", "MainMenu"), (complete, "Next", next), (complete, "Menu", "MainMenu") })
+        {
+            AddButton(parent, button, () => play.MainMenuAndRestartAndNextLevel(target));
+        }
+        GameObject parking = Place("PoliceStationParking", 20, 0, 0);
+        BoxCollider area = parking.AddComponent<BoxCollider>();
+        area.isTrigger = true;
+        area.size = new Vector3(4, 2, 4);
+        IsPoliceCarInPoliceStationParking station = parking.AddComponent<IsPoliceCarInPoliceStationParking>();
+        station.LevelCompletePanel = complete;
+        station.PlayModePanel = panel;
+        GameObject marker = Place("ParkingMarker", 20, 3, 0);
+        marker.AddComponent<Renderer>();
+        marker.AddComponent<Light>();
+        ParkingPlaceBlinking blinking = marker.AddComponent<ParkingPlaceBlinking>();
+        blinking.onTime = 1;
+        blinking.offTime = .5f;
+        Body("PoliceCar", 0, 0);
+        GameObject caught = Place("ThiefCaught", 0, 3, 0);
+        caught.SetActive(false);
+        Body("Policeman", 5, 0).AddComponent<PoliceMan>()._enablesdisables = caught;
+        GameObject theaf = Body("Theaf", 0, 20);
+        BoxCollider near = theaf.AddComponent<BoxCollider>();
+        near.isTrigger = true;
+        near.size = new Vector3(6, 6, 6);
+        theaf.AddComponent<Animator>();
+        theaf.AddComponent<IsPoliceManNear>();
+        TheafWayPoints patrol = theaf.AddComponent<TheafWayPoints>();
+        patrol._wayPoints = new[] { Place("WayPoint1", 10, 0, 20), Place("WayPoint2", 10, 0, 30), Place("WayPoint3", 0, 0, 30) }.Select(w => w.transform).ToArray();
+        patrol.pauseDuration = 1;
+        theaf.SetActive(false);
+        GameObject locator = Place("ThiefLocator", 0, 3, 0);
+        locator.AddComponent<Locator>()._ObjectToLocate = theaf;
+        locator.SetActive(false);
+        GameObject message = Place("ThiefMessage", 0, 3, 0);
+        message.SetActive(false);
+        TheafRunAwayAlarm alarm = new GameObject("TheafRunAwayAlarm").AddComponent<TheafRunAwayAlarm>();
+        alarm.ActiveTheaf = theaf;
+        alarm.ActiveTheafLocator = locator;
+        alarm.message = message;
+    }
+
+    static GameObject Place(string name, float x, float y, float z)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3(x, y, z);
+        return go;
+    }
+
+    /// <summary>
+    /// A solid body on the ground, tagged with its name.
+    /// </summary>
+    static GameObject Body(string name, float x, float z)
+    {
+        GameObject go = Place(name, x, 0, z);
+        go.tag = name;
+        go.AddComponent<BoxCollider>();
+        return go;
     }
 
     static GameObject Child(string name, GameObject parent, bool active = true)
