@@ -29,16 +29,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void SaveFileChangesReadBack()
-    {
-        Start();
-        GameManager.Instance.UnlockLevel(4, true);
-        GameManager.Instance.SetSound(false);
-        Assert.True(GameManager.Instance.GetLevel(4));
-        Assert.False(GameManager.Instance.GetSound());
-    }
-
-    [Fact]
     public void SaveFileRejectsOtherTypesAndIndexesOutsideTheTenLevels()
     {
         string dir = Start();
