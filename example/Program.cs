@@ -54,7 +54,7 @@ public static class Program
                 break;
             case "click":
                 GameObject go = Find(w[1]);
-                if (go != null && go.activeInHierarchy && go.GetComponent<Button>().enabled)
+                if (go != null && go.activeInHierarchy && go.GetComponent<Button>()?.enabled == true)
                 {
                     go.GetComponent<Button>().onClick();
                 }
@@ -84,10 +84,10 @@ public static class Program
                     Console.WriteLine($"{PathOf(o.transform)} ({p.x}, {p.y}, {p.z}) rotation ({r.x:0.00}, {r.y:0.00}, {r.z:0.00}, {r.w:0.00})"
                         + (o.GetComponent<Text>() is Text t ? $" text \"{t.text}\"" : "")
                         + (o.GetComponent<Image>() is Image i ? " sprite " + i.sprite?.name : "")
-                        + (o.GetComponent<Button>() is Button b ? " button " + (b.enabled ? "on" : "off") : "")
+                        + (o.GetComponent<Button>() is Button b ? " button" + On(b.enabled) : "")
                         + (o.GetComponent<Animator>() is Animator a ? " Run " + a.GetBool("Run") : "")
-                        + (o.GetComponent<Renderer>() is Renderer n ? " renderer " + (n.enabled ? "on" : "off") : "")
-                        + (o.GetComponent<Light>() is Light l ? " light " + (l.enabled ? "on" : "off") : ""));
+                        + (o.GetComponent<Renderer>() is Renderer n ? " renderer" + On(n.enabled) : "")
+                        + (o.GetComponent<Light>() is Light l ? " light" + On(l.enabled) : ""));
                 }
                 break;
             default:
@@ -101,6 +101,8 @@ public static class Program
     /// The live object at this path of names, such as "MainMenuPanel/Play".
     /// </summary>
     public static GameObject Find(string path) => Engine.objects.FirstOrDefault(go => ("/" + PathOf(go.transform)).EndsWith("/" + path));
+
+    static string On(bool enabled) => enabled ? " on" : " off";
 
     static string PathOf(Transform t) => (t.parent == null ? "" : PathOf(t.parent) + "/") + t.gameObject.name;
 
