@@ -119,9 +119,13 @@ public static class Engine
     /// </summary>
     internal static void Wake(MonoBehaviour only)
     {
+        if (building)
+        {
+            return;
+        }
         foreach (MonoBehaviour b in objects.ToArray().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray())
         {
-            if (!building && (only is null || b == only) && !b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
+            if ((only is null || b == only) && !b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
             {
                 b.awoken = true;
                 Send(b, "Awake");
