@@ -36,6 +36,7 @@ public static class Program
         Application.persistentDataPath = Directory.CreateDirectory(saveDir).FullName;
         Engine.sceneBuilder = Build;
         Engine.quit = false;
+        Engine.loads.Clear();
         Application.LoadLevel("Loading");
         Engine.Frame();
         Engine.Frame();

@@ -9,6 +9,7 @@ public class MainUI : MonoBehaviour {
     public Button[] LevelsButton;
     public Sprite[] LevelSprite;
     private string levelname;
+    private AsyncOperation ao;
     public Text LoadingText;
     public int unlock;
     /// <summary>
@@ -77,7 +78,7 @@ public class MainUI : MonoBehaviour {
     }
     /// <summary>
     /// Three paths race to load the scene: async load once an ad is clicked, the ad after 2
-    /// seconds, and a forced load after 5 seconds.
+    /// seconds, and forced activation of that load after 5 seconds.
     /// </summary>
     public void LevelToUpload(string _levelName)
     {
@@ -90,7 +91,7 @@ public class MainUI : MonoBehaviour {
     }
     IEnumerator LoadPlay(string levelname)
     {
-        AsyncOperation ao = Application.LoadLevelAsync(levelname);
+        ao = Application.LoadLevelAsync(levelname);
         ao.allowSceneActivation = false;
         while (!ao.isDone)
         {
@@ -108,7 +109,7 @@ public class MainUI : MonoBehaviour {
 
     void LoadIfAdNotShow()
     {
-        Application.LoadLevel(levelname);
+        ao.allowSceneActivation = true;
     }
     IEnumerator LoadInterstial()
     {

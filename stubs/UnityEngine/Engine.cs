@@ -24,7 +24,7 @@ public static class Engine
     /// </summary>
     public static Action<string> sceneBuilder;
     public static bool quit;
-    internal static List<AsyncOperation> loads = new List<AsyncOperation>();
+    public static List<AsyncOperation> loads = new List<AsyncOperation>();
     internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
     internal static string sceneToLoad;
     internal static double time;
@@ -76,7 +76,7 @@ public static class Engine
                 op.isDone = true;
             }
         }
-        if (sceneToLoad != null)
+        if (sceneToLoad != null && loads.All(op => op.allowSceneActivation))
         {
             Load();
         }
@@ -250,7 +250,7 @@ public static class Application
     public static string loadedLevelName;
 
     /// <summary>
-    /// Loads the scene at the end of the frame.
+    /// Loads the scene at the end of the frame, but not while an async load holds its activation.
     /// </summary>
     public static void LoadLevel(string name)
     {
