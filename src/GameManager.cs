@@ -86,7 +86,7 @@ public class GameManager : MonoBehaviour
             FileStream file = File.Create(Application.persistentDataPath + "/SoundSystem.dat");
             BinaryFormatter bF = new BinaryFormatter();
             SoundSystem ss = new SoundSystem();
-            ss.soundtrigger = true;
+            ss.soundtrigger = false;
             bF.Serialize(file, ss);
             file.Close();
             Debug.Log("SoundSystem file created");

@@ -22,8 +22,8 @@ public class MenuTests
         string dir = Start();
         Assert.True(File.Exists(dir + "/UnlockLevelFile.dat") && File.Exists(dir + "/SoundSystem.dat"));
         Assert.Equal(new[] { true, false, false, false, false, false, false, false, false, false }, Enumerable.Range(0, 10).Select(GameManager.Instance.GetLevel));
-        Assert.True(GameManager.Instance.GetSound());
-        Assert.True(AudioListener.pause);
+        Assert.False(GameManager.Instance.GetSound());
+        Assert.False(AudioListener.pause);
         Assert.True(Active("MainMenuPanel"));
         Assert.False(Active("LevelSelectionPanel") || Active("ExitPanel") || Active("LoadingPanel"));
     }
@@ -110,15 +110,15 @@ public class MenuTests
     public void SoundSwitchPausesAudioSwapsSpriteAndIsKept()
     {
         string dir = Start();
-        Assert.Equal("SoundOff", Get<Image>("Sound").sprite.name);
-        Run("click MainMenuPanel/Sound");
-        Assert.False(AudioListener.pause);
-        Assert.Equal("SoundOn", Get<Image>("Sound").sprite.name);
-        Start(dir);
-        Assert.False(AudioListener.pause);
         Assert.Equal("SoundOn", Get<Image>("Sound").sprite.name);
         Run("click MainMenuPanel/Sound");
         Assert.True(AudioListener.pause);
-        Assert.True(GameManager.Instance.GetSound());
+        Assert.Equal("SoundOff", Get<Image>("Sound").sprite.name);
+        Start(dir);
+        Assert.True(AudioListener.pause);
+        Assert.Equal("SoundOff", Get<Image>("Sound").sprite.name);
+        Run("click MainMenuPanel/Sound");
+        Assert.False(AudioListener.pause);
+        Assert.False(GameManager.Instance.GetSound());
     }
 }
