@@ -8,7 +8,6 @@ public class MainUI : MonoBehaviour {
     public GameObject LevelSelectionPanel, MainMenuPanel, ExitPanel, LoadingPanel;
     public Button[] LevelsButton;
     public Sprite[] LevelSprite;
-    private string levelname;
     private AsyncOperation ao;
     public Text LoadingText;
     public int unlock;
@@ -83,7 +82,6 @@ public class MainUI : MonoBehaviour {
     public void LevelToUpload(string _levelName)
     {
         LevelSelectionPanel.SetActive(false);
-        levelname = _levelName;
         LoadingPanel.SetActive(true);
         StartCoroutine("LoadPlay", _levelName);
        StartCoroutine("LoadInterstial");
