@@ -4,14 +4,11 @@ public class TheafWayPoints : MonoBehaviour {
     public Transform[] _wayPoints;
     public bool loop = true;
     public int dampingLook = 4;
-    Vector3 moveDirection;
-    Vector3 nextWayPoint;
 
     public float pauseDuration;
     float curTime;
 
     private int currentWayPoint;
-    private Vector3 nextwaypoint;
 
     /// <summary>
     /// With loop false, patrolling stops after the last waypoint.
